@@ -12,6 +12,34 @@ namespace ASP {
     public partial class preferences_default_aspx : global::preferences_default {
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public preferences_default_aspx() {
+            ((global::System.Web.UI.TemplateControl)(this)).AppRelativeVirtualPath = "~/preferences/default.aspx";
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        private System.Web.UI.LiteralControl __BuildControl__control381() {
+            System.Web.UI.LiteralControl @__ctrl;
+            @__ctrl = new System.Web.UI.LiteralControl("\r\n                            <div>\r\n                                <fieldset style=\"padding-left: 7px; padding-bottom: 10px;\">\r\n                                <legend>Browser Extension</legend>\r\n                                    <div>\r\n                                        <strong>Automatically log out of the Browser Extension when the browser has been closed:</strong><br />\r\n                                        ");
+            return @__ctrl;
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        private System.Web.UI.WebControls.ListItem __BuildControl__control383() {
+            System.Web.UI.WebControls.ListItem @__ctrl;
+            @__ctrl = new System.Web.UI.WebControls.ListItem();
+            @__ctrl.Text = "Yes";
+            return @__ctrl;
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        private System.Web.UI.WebControls.ListItem __BuildControl__control384() {
+            System.Web.UI.WebControls.ListItem @__ctrl;
+            @__ctrl = new System.Web.UI.WebControls.ListItem();
+            @__ctrl.Text = "No";
+            return @__ctrl;
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         private void __BuildControl__control382(System.Web.UI.WebControls.ListItemCollection __ctrl) {
             __ctrl.Add(this.__BuildControl__control383());
             __ctrl.Add(this.__BuildControl__control384());
@@ -454,6 +482,58 @@ namespace ASP {
             @__ctrl = new System.Web.UI.LiteralControl("\r\n                                </fieldset>\r\n                                <br /><br />\r\n                            </div>\r\n                        ");
             this.__PageInspector_SetTraceData(@__ctrl, null, 85534, 153, true);
             return @__ctrl;
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        private System.Web.UI.WebControls.Button __BuildControlSaveButton() {
+            System.Web.UI.WebControls.Button @__ctrl;
+            @__ctrl = new System.Web.UI.WebControls.Button();
+            this.SaveButton = @__ctrl;
+            @__ctrl.ApplyStyleSheetSkin(this);
+            @__ctrl.ID = "SaveButton";
+            @__ctrl.Text = "Save";
+            return @__ctrl;
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        private System.Web.UI.HtmlControls.HtmlForm __BuildControlform1() {
+            System.Web.UI.HtmlControls.HtmlForm @__ctrl;
+            @__ctrl = new System.Web.UI.HtmlControls.HtmlForm();
+            @__ctrl.ID = "form1";
+            System.Web.UI.IParserAccessor @__parser = ((System.Web.UI.IParserAccessor)(@__ctrl));
+            @__parser.AddParsedSubObject(this.__BuildControl__control381());
+            @__parser.AddParsedSubObject(this.__BuildControlBEAutoLogoutAfterClose());
+            @__parser.AddParsedSubObject(this.__BuildControl__control385());
+            @__parser.AddParsedSubObject(this.__BuildControlBEAutoLogoutIdle());
+            @__parser.AddParsedSubObject(this.__BuildControl__control386());
+            @__parser.AddParsedSubObject(this.__BuildControlBrowserSystemSettingsApplied());
+            @__parser.AddParsedSubObject(this.__BuildControl__control389());
+            @__parser.AddParsedSubObject(this.__BuildControlURL());
+            @__parser.AddParsedSubObject(this.__BuildControl__control390());
+            @__parser.AddParsedSubObject(this.__BuildControlAddButton());
+            @__parser.AddParsedSubObject(this.__BuildControl__control392());
+            @__parser.AddParsedSubObject(this.__BuildControlRadGrid1());
+            @__parser.AddParsedSubObject(this.__BuildControl__control417());
+            @__parser.AddParsedSubObject(this.__BuildControlSaveButton());
+            return @__ctrl;
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        private void __BuildControlTree(preferences_default_aspx __ctrl) {
+            System.Web.UI.IParserAccessor @__parser = ((System.Web.UI.IParserAccessor)(__ctrl));
+            @__parser.AddParsedSubObject(new System.Web.UI.LiteralControl("<!DOCTYPE html>\r\n<html>\r\n<head><title>Preferences</title></head>\r\n<body>\r\n"));
+            @__parser.AddParsedSubObject(this.__BuildControlform1());
+            @__parser.AddParsedSubObject(new System.Web.UI.LiteralControl("\r\n</body>\r\n</html>\r\n"));
+        }
+
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        protected override void FrameworkInitialize() {
+            base.FrameworkInitialize();
+            this.__BuildControlTree(this);
+        }
+
+        private void __PageInspector_SetTraceData(object control, object data, int offset, int length, bool isLiteral) {
+            // Visual Studio's Page Inspector records where each control stands in the markup; no such host runs here.
         }
     }
 }
