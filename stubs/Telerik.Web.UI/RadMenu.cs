@@ -93,6 +93,8 @@ namespace Telerik.Web.UI
                 }
                 writer.Write(HttpUtility.HtmlEncode(item.Text));
                 writer.RenderEndTag();
+                if (item.Items.Count == 0)
+                    continue;
                 if (opens)
                     writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
