@@ -24,6 +24,8 @@ public class preferences_default : Page
     protected void Page_Init(object sender, EventArgs e)
     {
         SaveButton.Click += SaveButton_Click;
+        AddButton.Click += AddButton_Click;
+        RadGrid1.NeedDataSource += RadGrid1_NeedDataSource;
     }
 
     protected void Page_Load(object sender, EventArgs e)
@@ -59,8 +61,26 @@ public class preferences_default : Page
         }
     }
 
+    void AddButton_Click(object sender, EventArgs e)
+    {
+        string url = URL.Text.Trim();
+        if (url != "")
+            Query("INSERT INTO IgnoredURLs (URL) VALUES (@p0)", url);
+        URL.Text = "";
+        RadGrid1.Rebind();
+    }
+
+    void RadGrid1_NeedDataSource(object sender, GridNeedDataSourceEventArgs e)
+    {
+        RadGrid1.DataSource = Query("SELECT SettingID, URL FROM IgnoredURLs");
+    }
+
+    // Deletes the row whose action menu was used.
     protected void RadMenu1_ItemClick(object sender, RadMenuEventArgs e)
     {
+        GridItem item = (GridItem)((Control)sender).NamingContainer;
+        Query("DELETE FROM IgnoredURLs WHERE SettingID = @p0", RadGrid1.DataKeys[item.RowIndex]["SettingID"]);
+        RadGrid1.Rebind();
     }
 
     static string Preference(string name)
@@ -79,7 +99,8 @@ public class preferences_default : Page
             connection.ConnectionString = settings.ConnectionString;
             connection.Open();
             DbCommand command = connection.CreateCommand();
-            command.CommandText = "CREATE TABLE IF NOT EXISTS Preferences (Name TEXT PRIMARY KEY, Value TEXT); " + sql;
+            command.CommandText = "CREATE TABLE IF NOT EXISTS Preferences (Name TEXT PRIMARY KEY, Value TEXT); "
+                + "CREATE TABLE IF NOT EXISTS IgnoredURLs (SettingID INTEGER PRIMARY KEY, URL TEXT NOT NULL); " + sql;
             for (int i = 0; i < values.Length; i++)
             {
                 DbParameter parameter = command.CreateParameter();

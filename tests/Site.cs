@@ -63,6 +63,11 @@ public sealed class Site : IDisposable
         return await response.Content.ReadAsStringAsync();
     }
 
+    // The grid's rows: each one's URL and the postback of its row menu's Delete item.
+    public static List<(string Url, string Target, string Argument)> Rows(string page) =>
+        Regex.Matches(page, "__doPostBack\\(&#39;(RadGrid1\\$ctl\\d+\\$RadMenu1)&#39;,&#39;([\\d:]+)&#39;\\)[\\s\\S]*?<td align=\"left\">\\s*(.*?)\\s*</td>")
+            .Select(m => (m.Groups[3].Value, m.Groups[1].Value, m.Groups[2].Value)).ToList();
+
     public void Dispose()
     {
         server.Kill(true);
