@@ -97,6 +97,8 @@ namespace Telerik.Web.UI
                     continue;
                 if (opens)
                     writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
+                // Sub-items keep the text colour of a skin, whatever the menu's own ForeColor.
+                writer.AddStyleAttribute(HtmlTextWriterStyle.Color, "initial");
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
                 RenderItems(writer, item.Items, path + i + ":");
                 writer.RenderEndTag();
