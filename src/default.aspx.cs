@@ -52,11 +52,11 @@ public class preferences_default : Page
     {
         int minutes;
         if (BEAutoLogoutAfterClose.Enabled)
-            Query("INSERT OR REPLACE INTO Preferences (Name, Value) VALUES (@p0, @p1)", BEAutoLogoutAfterClose.ID, BEAutoLogoutAfterClose.SelectedValue);
+            StorePreference(BEAutoLogoutAfterClose.ID, BEAutoLogoutAfterClose.SelectedValue);
         if (BEAutoLogoutIdle.Enabled)
         {
             if (int.TryParse(BEAutoLogoutIdle.Text, out minutes) && minutes >= 0)
-                Query("INSERT OR REPLACE INTO Preferences (Name, Value) VALUES (@p0, @p1)", BEAutoLogoutIdle.ID, minutes.ToString());
+                StorePreference(BEAutoLogoutIdle.ID, minutes.ToString());
             BEAutoLogoutIdle.Text = Preference(BEAutoLogoutIdle.ID) ?? "0";
         }
     }
@@ -87,6 +87,11 @@ public class preferences_default : Page
     {
         DataTable table = Query("SELECT Value FROM Preferences WHERE Name = @p0", name);
         return table.Rows.Count > 0 ? (string)table.Rows[0][0] : null;
+    }
+
+    static void StorePreference(string name, string value)
+    {
+        Query("INSERT OR REPLACE INTO Preferences (Name, Value) VALUES (@p0, @p1)", name, value);
     }
 
     // Runs one statement on the SQLite database in App_Data, with values as parameters @p0, @p1, ...
