@@ -125,13 +125,10 @@ namespace ASP {
             this.BrowserSystemSettingsApplied = @__ctrl;
             @__ctrl.ID = "BrowserSystemSettingsApplied";
             @__ctrl.Visible = false;
-            global::System.Web.UI.LiteralControl __control1 = this.__BuildControl__control387();
             global::System.Web.UI.IParserAccessor @__parser = ((global::System.Web.UI.IParserAccessor)(@__ctrl));
-            @__parser.AddParsedSubObject(__control1);
-            global::System.Web.UI.WebControls.Image __control2 = this.__BuildControlImage5();
-            @__parser.AddParsedSubObject(__control2);
-            global::System.Web.UI.LiteralControl __control3 = this.__BuildControl__control388();
-            @__parser.AddParsedSubObject(__control3);
+            @__parser.AddParsedSubObject(this.__BuildControl__control387());
+            @__parser.AddParsedSubObject(this.__BuildControlImage5());
+            @__parser.AddParsedSubObject(this.__BuildControl__control388());
             this.__PageInspector_SetTraceData(@__ctrl, null, 79509, 402, false);
             return @__ctrl;
         }
@@ -183,9 +180,8 @@ namespace ASP {
             @__ctrl.ID = "AddButton";
             @__ctrl.CssClass = "stLink2";
             @__ctrl.CausesValidation = false;
-            global::System.Web.UI.LiteralControl __control4 = this.__BuildControl__control391();
             global::System.Web.UI.IParserAccessor @__parser = ((global::System.Web.UI.IParserAccessor)(@__ctrl));
-            @__parser.AddParsedSubObject(__control4);
+            @__parser.AddParsedSubObject(this.__BuildControl__control391());
             this.__PageInspector_SetTraceData(@__ctrl, null, 80597, 110, false);
             return @__ctrl;
         }
@@ -217,9 +213,8 @@ namespace ASP {
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         private void __BuildControl__control396(System.Web.UI.Control __ctrl) {
-            System.Web.UI.DataBoundLiteralControl __ctrl1 = this.__BuildControl__control397();
             System.Web.UI.IParserAccessor __parser = ((System.Web.UI.IParserAccessor)(__ctrl));
-            __parser.AddParsedSubObject(__ctrl1);
+            __parser.AddParsedSubObject(this.__BuildControl__control397());
         }
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -324,13 +319,10 @@ namespace ASP {
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         private void __BuildControl__control400(System.Web.UI.Control __ctrl) {
-            System.Web.UI.LiteralControl __ctrl1 = this.__BuildControl__control401();
             System.Web.UI.IParserAccessor __parser = ((System.Web.UI.IParserAccessor)(__ctrl));
-            __parser.AddParsedSubObject(__ctrl1);
-            System.Web.UI.Control __ctrl2 = this.__BuildControl__control402();
-            __parser.AddParsedSubObject(__ctrl2);
-            System.Web.UI.Control __control14 = this.__BuildControl__control407();
-            __parser.AddParsedSubObject(__control14);
+            __parser.AddParsedSubObject(this.__BuildControl__control401());
+            __parser.AddParsedSubObject(this.__BuildControl__control402());
+            __parser.AddParsedSubObject(this.__BuildControl__control407());
         }
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -369,9 +361,8 @@ namespace ASP {
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         private void __BuildControl__control409(System.Web.UI.Control __ctrl) {
-            System.Web.UI.DataBoundLiteralControl __ctrl1 = this.__BuildControl__control410();
             System.Web.UI.IParserAccessor __parser = ((System.Web.UI.IParserAccessor)(__ctrl));
-            __parser.AddParsedSubObject(__ctrl1);
+            __parser.AddParsedSubObject(this.__BuildControl__control410());
         }
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
