@@ -13,7 +13,7 @@ namespace ASP {
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public preferences_default_aspx() {
-            ((global::System.Web.UI.TemplateControl)(this)).AppRelativeVirtualPath = "~/preferences/default.aspx";
+            this.AppRelativeVirtualPath = "~/preferences/default.aspx";
         }
 
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
